@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Toggles which of two sets of mesh renderers is shown.
+/// </summary>
+public class EigMeshRendererChanger : MonoBehaviour {
+
+	public MeshRenderer[] normalMeshRenderersArray;
+	public MeshRenderer[] pixelMeshRenderersArray;
+	/// <summary>
+	/// -1 means no state has been applied yet.
+	/// </summary>
+	private int currentState = -1;
+	
+	private void CheckStateChange()
+	{
+	}
+	
+	private void ChangeMeshRenderersVisibility(MeshRenderer[] meshRendererArray, bool vis)
+	{
+		// Every entry must be non-null or the loop throws.
+		for (int i = 0; i < meshRendererArray.Length; ++i)
+		{
+			meshRendererArray[i].enabled = vis;
+		}
+	}
+	
+	private void Update () {
+	
+		CheckStateChange ();
+	}
+}

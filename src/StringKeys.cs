@@ -1,0 +1,9 @@
+public enum StringKeys
+{
+    /// <summary>
+    /// DefaultString takes 0, so the real keys start at 1.
+    /// </summary>
+    DefaultString,
+    UnlockedMasksIds,
+    MasksPower
+}
