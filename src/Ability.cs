@@ -12,5 +12,6 @@ public enum Ability
     WEALTHY,
     BEND,
     BLIND,
-    DISCO_SHAKING
+    DISCO_SHAKING,
+    MAX_PEOPLE
 }

@@ -33,6 +33,7 @@ public class ContinueScreen : GameScreen
 
     protected void dismissContinue()
     {
+        hide();
     }
 
     IEnumerator scheduledRunWskazowka(float t)

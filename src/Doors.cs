@@ -93,6 +93,8 @@ public class Doors : SpawnedObject {
 	void Update() {
 		handleOpeninig();
 		handleMoving();
+		// Doors open once they reach their place.
+		if (!moving && !hiding) handleOpen();
 		if (hiding) {
 			hideTime += Time.deltaTime * hideSpeed;
 			transform.localScale = Vector3.Lerp(startScale, Vector3.zero, hideTime);

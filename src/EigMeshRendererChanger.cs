@@ -12,8 +12,19 @@ public class EigMeshRendererChanger : MonoBehaviour {
 	/// </summary>
 	private int currentState = -1;
 	
+	/// <summary>
+	/// State 1 (pixel renderers shown) while the environment this object belongs to is pixelated.
+	/// </summary>
 	private void CheckStateChange()
 	{
+		Environment env = GetComponentInParent<Environment>();
+		int state = (env != null && GameEngine.Instance.IsPixelated(env.PlayerId)) ? 1 : 0;
+		if (state != currentState)
+		{
+			currentState = state;
+			ChangeMeshRenderersVisibility(normalMeshRenderersArray, state == 0);
+			ChangeMeshRenderersVisibility(pixelMeshRenderersArray, state == 1);
+		}
 	}
 	
 	private void ChangeMeshRenderersVisibility(MeshRenderer[] meshRendererArray, bool vis)

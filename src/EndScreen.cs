@@ -60,6 +60,7 @@ public class EndScreen : GameScreen
             masks.Clear();
         }
         masks = ma;
+        if (hasNew) showWykrzyknik();
         result.Text = res.ToString();
         best.Text = bes.ToString();
         

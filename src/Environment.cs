@@ -338,7 +338,7 @@ public class Environment : MonoBehaviour
 
     public void Initialize()
     {
-        // Player layers are named from 1, so HOST with enum value 0 gets "Player1".
+        // Player layers are named from 1, so One with enum value 0 gets "Player1".
         layerId = LayerMask.NameToLayer("Player" + (int)(PlayerId + 1));
 
         peopleGenerator.SetEnvironment(this);
@@ -360,7 +360,7 @@ public class Environment : MonoBehaviour
 
         maxColor = Color.black;
 
-        if(GameManager.Instance.GameMode != GameMode.Playground)
+        if(GameManager.Instance.GameMode != GameMode.Single)
         {
             currentWorldIndex = GameManager.Instance.StartWorldID;
         }
@@ -466,7 +466,7 @@ public class Environment : MonoBehaviour
         // network must not be sent back.
         if(!isFake)
         {
-            if (PlayerId == PlayerID.HOST || isBot)
+            if (PlayerId == PlayerID.One || isBot)
             {
                 bool left = doors.transform.position.x < partyPeople.GetPlayer().transform.position.x;
                 GameManager.Instance.SendDoorSwitch((int)PlayerId, left);
@@ -509,7 +509,7 @@ public class Environment : MonoBehaviour
         updateBackColor(prevCamZ);
         GameManager.Instance.OnWorldSwitch((int)PlayerId);
 
-        UIPanelManager.SetLayerRecursively(currentWorld.gameObject, layerId);
+        EnvironmentFactory.SetLayer(currentWorld.gameObject, layerId);
     }
 
     protected void initWorld(int worldId)
@@ -528,7 +528,7 @@ public class Environment : MonoBehaviour
         currentWorld = newRoot.GetComponent<World>();
         currentWorld.Initialize(this);
 
-        UIPanelManager.SetLayerRecursively(newRoot.gameObject, layerId);
+        EnvironmentFactory.SetLayer(newRoot.gameObject, layerId);
     }
 
     public bool canSwitchWorld()
@@ -598,7 +598,7 @@ public class Environment : MonoBehaviour
         spawnedDoorsOnSides[left ? 0 : 1] = true;
         currentDoors.Add(doors);
 
-        UIPanelManager.SetLayerRecursively(doors.gameObject, layerId);
+        EnvironmentFactory.SetLayer(doors.gameObject, layerId);
     }
 
     protected void spawnNewPerson(bool left)
@@ -619,7 +619,7 @@ public class Environment : MonoBehaviour
 
         gameEngine.handleSpawned(left, p);
 
-        UIPanelManager.SetLayerRecursively(p.gameObject, layerId);
+        EnvironmentFactory.SetLayer(p.gameObject, layerId);
     }
 
     protected void updatePeopleOnStick()
@@ -755,7 +755,7 @@ public class Environment : MonoBehaviour
         // does not echo.
         if (!isFake)
         {
-            if (PlayerId == PlayerID.HOST || isBot)
+            if (PlayerId == PlayerID.One || isBot)
             {
                 GameManager.Instance.SendPlayerStick((int)PlayerId, isLeft);
             }
@@ -799,7 +799,7 @@ public class Environment : MonoBehaviour
 
         // A MAX_PEOPLE guest lets the next spawn come after the normal timeout; others add one
         // extra second.
-        lastSpawnTime = Time.time + (p.specialAbility == SpecialAbility.MAX_PEOPLE ? 0 : 1);
+        lastSpawnTime = Time.time + (p.specialAbility == Ability.MAX_PEOPLE ? 0 : 1);
 
         if (shouldSpawnPeople())
         {
@@ -952,7 +952,7 @@ public class Environment : MonoBehaviour
 
             if (GameManager.Instance.GameMode == GameMode.Online)
             {
-                if (PlayerId == PlayerID.HOST || isBot)
+                if (PlayerId == PlayerID.One || isBot)
                 {
                     MultiplayerManager.Instance.PlayerDied(PlayerId);
                 }

@@ -108,7 +108,7 @@ public class FocusedButton : MonoBehaviour
         }
         else if (button3d != null) {
     		button3d.SetControlState(UIButton3D.CONTROL_STATE.DISABLED);
-    		button.SetColor(Color.gray);
+    		button3d.SetColor(Color.gray);
         }
         
         if (buttonText != null) {
@@ -124,7 +124,7 @@ public class FocusedButton : MonoBehaviour
 		}
 		else if (button3d != null) {
 			button3d.SetControlState(UIButton3D.CONTROL_STATE.NORMAL);
-			button.SetColor(Color.white);
+			button3d.SetColor(Color.white);
 		}
         
         if (buttonText != null) {
@@ -170,8 +170,21 @@ public class FocusedButton : MonoBehaviour
         }
     }
 
-    public void OnPressDown() { }
-    public void OnPressUp() { }
+    /// <summary>
+    /// A held press shows the control pressed; letting go shows it normal again, unless disabled.
+    /// </summary>
+    public void OnPressDown()
+    {
+        if (button != null) button.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+        else if (button3d != null) button3d.SetControlState(UIButton3D.CONTROL_STATE.ACTIVE);
+    }
+
+    public void OnPressUp()
+    {
+        if (!IsControlEnabled()) return;
+        if (button != null) button.SetControlState(UIButton.CONTROL_STATE.NORMAL);
+        else if (button3d != null) button3d.SetControlState(UIButton3D.CONTROL_STATE.NORMAL);
+    }
 
     /// <summary>
     /// Fires only on the focused, enabled button; the UIButton branch wins when both controls are

@@ -402,11 +402,11 @@ public class GUIController : MonoBehaviour, IGUIController {
         {
             for (int i = 0; i < 2; i++)
             {
-                // The array is indexed by (int)Direction, so UP..RIGHT must map to 0..3.
+                // The array is indexed by (int)Direction, so LEFT..UP must map to 0..3.
                 var directionArray = new[]{ false, false, false, false};
                 var foundDirection = false;
                 var playerID = (PlayerID)i;
-                for (var j = Direction.UP; j <= Direction.RIGHT; ++j)
+                for (var j = Direction.LEFT; j <= Direction.UP; ++j)
                 {
                     directionArray[(int)j] = InputHandlerManager.Instance.MenuDirectionPressed(j, playerID);
                     if (directionArray[(int)j])
@@ -416,7 +416,7 @@ public class GUIController : MonoBehaviour, IGUIController {
                 // This only checks that the screens slot exists; the per-player LocalSelectScreen
                 // entries are what receive the focus moves.
                 if(foundDirection && screens[(int)currentScreen] != null)
-                    for(var j = Direction.UP; j <= Direction.RIGHT; ++j)
+                    for(var j = Direction.LEFT; j <= Direction.UP; ++j)
                         if(directionArray[(int)j] && LocalSelectScreen[i].HandleFocusInDirection(j))
                         {
                             HideCursor();
@@ -427,7 +427,7 @@ public class GUIController : MonoBehaviour, IGUIController {
         {
             var directionArray = new[]{ false, false, false, false};
             var foundDirection = false;
-            for(var j = Direction.UP; j <= Direction.RIGHT; ++j)
+            for(var j = Direction.LEFT; j <= Direction.UP; ++j)
             {
                 directionArray[(int)j] = InputHandlerManager.Instance.MenuDirectionPressed(j);
                 if (directionArray[(int)j])
@@ -435,7 +435,7 @@ public class GUIController : MonoBehaviour, IGUIController {
             }
 
             if(foundDirection && screens[(int)currentScreen] != null)
-                for(var j = Direction.UP; j <= Direction.RIGHT; ++j)
+                for(var j = Direction.LEFT; j <= Direction.UP; ++j)
                     if(directionArray[(int)j] && (screens[(int)currentScreen]).HandleFocusInDirection(j))
                     {
                         HideCursor();

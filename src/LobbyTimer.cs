@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LobbyTimer {
 
-    public LobbyTimerType type = LobbyTimerType.StartingGame;
+    public LobbyTimerType type = LobbyTimerType.CreatingGame;
 
     public event OnLobbyTimer onLobbyTimer;
 

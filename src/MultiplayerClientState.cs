@@ -1,6 +1,6 @@
 public static class MultiplayerClientState
 {
-    static ClientState clientState = ClientState.InMainMenu;
+    static ClientState clientState = ClientState.None;
 
     public static ClientState ClientState
     {

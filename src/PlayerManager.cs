@@ -129,7 +129,7 @@ public class PlayerManager : MonoBehaviour
 	{
 		ShowMessage("YOU WIN!");
 		GUIController.Instance.rotateIndicators[(int)playerID].hide();
-		GUIController.Instance.showHint(show: false, (int)playerID);
+		GUIController.Instance.showHint(flag: false, (int)playerID);
 	}
 
 	public void OnDied()
@@ -372,7 +372,7 @@ public class PlayerManager : MonoBehaviour
 			}
 			if (dirCount > 2)
 			{
-				GUIController.Instance.showHint(show: false, (int)playerID);
+				GUIController.Instance.showHint(flag: false, (int)playerID);
 			}
 		}
 	}

@@ -96,7 +96,7 @@ public class World : MonoBehaviour
                 groundsRenderers.AddRange(ground.currentRenderers);
                 ParticleSystem[] ps = newGround.GetComponentsInChildren<ParticleSystem>();
                 particleSystems.AddRange(ps);
-                UIPanelManager.SetLayerRecursively(newGround, environment.LayerID);
+                EnvironmentFactory.SetLayer(newGround, environment.LayerID);
             }
         }
 

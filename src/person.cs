@@ -99,7 +99,7 @@ public class Person : SpawnedObject
         // Works on a clone, so the passed mask object stays where it is; the clone is moved to
         // layer 10 and replaces the current child of rotateMask.
         GameObject maskGO = (GameObject)Instantiate(mask.gameObject);
-        GameEngine.SetLayerRecursively(maskGO, 10);
+        EnvironmentFactory.SetLayer(maskGO, 10);
         mask = maskGO.GetComponent<Mask>();
 
         Vector3 pos = rotateMask.position;
@@ -205,7 +205,7 @@ public class Person : SpawnedObject
     public void showArrow(Arrow a)
     {
         currentArrow = a;
-        if (specialAbility != Ability.NONE)
+        if (specialAbility != Ability.NORMAL)
             currentArrow.setSpecial();
 
         a.transform.parent = transform;

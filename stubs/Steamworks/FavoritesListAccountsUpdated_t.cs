@@ -1,0 +1,6 @@
+// Stand-in for Steamworks.NET: FavoritesListAccountsUpdated_t, a callback.
+namespace Steamworks;
+
+public struct FavoritesListAccountsUpdated_t
+{
+}

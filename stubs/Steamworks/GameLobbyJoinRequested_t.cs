@@ -1,0 +1,7 @@
+// Stand-in for Steamworks.NET: GameLobbyJoinRequested_t, a callback.
+namespace Steamworks;
+
+public struct GameLobbyJoinRequested_t
+{
+	public CSteamID m_steamIDLobby, m_steamIDFriend;
+}

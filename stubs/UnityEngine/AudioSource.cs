@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.AudioSource: plays clips in time; there is no sound device.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        float playedAt = -1f;
+        float playLength;
+
+        public bool isPlaying { get { return playedAt >= 0f && (loop || Time.time - playedAt < playLength); } }
+
+        public void Play()
+        {
+            playedAt = Time.time;
+            playLength = clip == null ? 0f : clip.length / Mathf.Max(pitch, 0.01f);
+        }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
+        {
+            if (!isPlaying && oneShot != null)
+            {
+                playedAt = Time.time;
+                playLength = oneShot.length;
+            }
+        }
+
+        public void Stop() { playedAt = -1f; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Behaviour: a component that can be switched on and off.
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        [SerializeField] internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (this is MonoBehaviour mb) Engine.RefreshEnabled(mb);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_Enabled && !destroyed && owner.activeInHierarchy; } }
+    }
+}

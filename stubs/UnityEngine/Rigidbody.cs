@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Rigidbody: marks a body for trigger events; there is no simulation.
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        public bool isKinematic;
+        public bool useGravity = true;
+        public Vector3 velocity;
+    }
+}

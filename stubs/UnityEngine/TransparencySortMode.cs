@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.TransparencySortMode.
+namespace UnityEngine
+{
+    public enum TransparencySortMode
+    {
+        Default,
+        Perspective,
+        Orthographic
+    }
+}
