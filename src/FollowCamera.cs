@@ -8,7 +8,7 @@ public class FollowCamera : MonoBehaviour
 {
     public Camera thisCamera;
     public float followSpeed = 3f;
-    public float turnSpeed = 720f;
+    public float turnSpeed = 1440f;
     public float baseFieldOfView = 60f;
     public float referenceAspect = 16f / 9f;
 

@@ -29,6 +29,9 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         Engine.Output = Console.Out;
+        string keep = System.Environment.GetEnvironmentVariable("GAME_TEST_SCREENS");
+        if (!string.IsNullOrEmpty(keep))
+            File.WriteAllText(Path.Combine(keep, GetType().Name + "-" + DateTime.Now.Ticks + ".txt"), Screen);
         if (Directory.Exists(dataDir))
             Directory.Delete(dataDir, true);
     }
