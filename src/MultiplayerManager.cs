@@ -60,6 +60,7 @@ public class MultiplayerManager : MonoBehaviour, INetworkClient
 			return;
 		}
 		steamNetwork = platform.Network;
+		MultiplayerClientState.ClientState = ClientState.None;
 		lobbyManager = new LobbyManager();
 		searchTimer = new LobbyTimer(LobbyTimerType.SearchGame, SearchTime, OnLobbyTimer);
 		kickTimer = new LobbyTimer(LobbyTimerType.KickTimer, KickTime, OnLobbyTimer);
