@@ -136,7 +136,7 @@ public class OptionsScreen : GameScreen {
 
 	public void OnBack()
 	{
-		GUIController.Instance.showState(ScreenType.START_SCREEN);
+		GUIController.Instance.hideOptions();
 		// 5 is the Options button in the start screen's buttons list.
 		GUIController.Instance.ChangeFocusInCurrentScreen(5);
 	}

@@ -172,7 +172,8 @@ public class ShopScreen : GameScreen {
 
 	public void OnBack()
 	{
-		GUIController.Instance.showState(ScreenType.START_SCREEN);
+		GUIController.Instance.hideShop();
+		GUIController.Instance.showStart();
 		// 2 is the Masks button in the start screen's buttons list.
 		GUIController.Instance.ChangeFocusInCurrentScreen(2);
 	}

@@ -99,13 +99,42 @@ public class StartScreen : GameScreen {
 
 	public void OnShop()
 	{
-		GUIController.Instance.endScreen.hideNewMaskSign();
-		GUIController.Instance.showState(ScreenType.CHARACTER_SCREEN);
+		GUIController.Instance.hideStart();
+		GUIController.Instance.showShop();
 	}
 
 	public void OnOptions()
 	{
-		GUIController.Instance.showState(ScreenType.OPTIONS_SCREEN);
+		GUIController.Instance.showOptions();
+	}
+
+	/// <summary>
+	/// Options and the shop come up in the start screen's place (GUIController.showOptions,
+	/// showShop) while it stays the current screen, so the keys go on to whichever shows.
+	/// </summary>
+	protected GameScreen Overlay()
+	{
+		GUIController gui = GUIController.Instance;
+		if (gui.optionsScreen.isVisible())
+			return gui.optionsScreen;
+		if (gui.shopScreen.isVisible())
+			return gui.shopScreen;
+		return null;
+	}
+
+	public override bool HandleSubmitPress()
+	{
+		GameScreen overlay = Overlay();
+		return overlay != null ? overlay.HandleSubmitPress() : base.HandleSubmitPress();
+	}
+
+	public override void setFocusOver(FocusedButton focusBtn)
+	{
+		GameScreen overlay = Overlay();
+		if (overlay != null)
+			overlay.setFocusOver(focusBtn);
+		else
+			base.setFocusOver(focusBtn);
 	}
 
 	public void OnHelp()
@@ -124,6 +153,8 @@ public class StartScreen : GameScreen {
 	/// </summary>
 	public override bool HandleFocusInDirection(Direction dir)
 	{
+		if (Overlay() != null)
+			return Overlay().HandleFocusInDirection(dir);
 		if (exitScreen.IsVisible)
 		{
 			if (dir != Direction.LEFT && dir != Direction.RIGHT)
@@ -137,6 +168,8 @@ public class StartScreen : GameScreen {
 
 	public override bool HandleBackPress()
 	{
+		if (Overlay() != null)
+			return Overlay().HandleBackPress();
 		if (!visible)
 			return true;
 

@@ -21,7 +21,14 @@ public abstract class ControlBase : MonoBehaviour
     public void OnMouseEnter() { Forward("OnButtonOver"); }
     public void OnMouseExit() { Forward("OnButtonOff"); }
     public void OnMouseDown() { Forward("OnButtonDown"); }
-    public void OnMouseUp() { Forward("OnButtonUp"); }
+    // A click (let go over the button) also invokes its method, as EZ GUI does; keys press
+    // through the game's FocusedButton instead.
+    public void OnMouseUp()
+    {
+        Forward("OnButtonUp");
+        if (Cursor.visible && !UIManager.instance.blockInput && controlIsEnabled && scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
+            scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
+    }
 
     void Forward(string message)
     {

@@ -268,9 +268,7 @@ public static class GameSceneSetup
         }
 
         gui.screens[(int)ScreenType.START_SCREEN] = gui.startPanel;
-        gui.screens[(int)ScreenType.OPTIONS_SCREEN] = gui.optionsScreen;
         gui.screens[(int)ScreenType.END_SCREEN] = gui.endScreen;
-        gui.screens[(int)ScreenType.CHARACTER_SCREEN] = gui.shopScreen;
         gui.screens[(int)ScreenType.HELP_SCREEN] = help;
         gui.screens[(int)ScreenType.LOCAL_END_SCREEN] = gui.localEndScreen;
         gui.screens[(int)ScreenType.ONLINE_END_SCREEN] = gui.onlineEndScreen;
