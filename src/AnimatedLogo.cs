@@ -71,7 +71,7 @@ public class AnimatedLogo : MonoBehaviour
 	
 	void Update () 
 	{
-	
+		handleLogo();
 	}
 	
 }

@@ -80,6 +80,7 @@ public class GameEngine : MonoBehaviour
         P2PManager.Initialize();
         PresentationManager.Instance.Initialize();
         MultiplayerManager.Instance.Initialize();
+        SteamControllerManager.Instance.InitializeController();
 
         foreach (Mask mask in masks)
         {

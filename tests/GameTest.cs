@@ -80,4 +80,32 @@ public abstract class GameTest : IDisposable
     {
         return Screen.Substring(mark);
     }
+
+    protected Environment Env { get { return EnvironmentFactory.GetEnvironment(PlayerID.One); } }
+
+    /// <summary>
+    /// Holds the key against the lean, as a player keeping the chain up would.
+    /// </summary>
+    protected void Balance()
+    {
+        bool leansRight = Env.GetCurrentBendFactor() > 0f;
+        Input.SetKey(KeyCode.LeftArrow, leansRight);
+        Input.SetKey(KeyCode.RightArrow, !leansRight);
+    }
+
+    /// <summary>
+    /// Guests who have walked in link on (as when the chain reaches them) until done.
+    /// </summary>
+    protected void LinkGuestsUntil(System.Func<bool> done)
+    {
+        for (float t = 0; !done(); t += Frame)
+        {
+            Assert.True(t < 60f, "timed out");
+            Balance();
+            foreach (Person p in Env.partyPeople.getTempPeople().ToArray())
+                if (!p.isMoving())
+                    p.handleSticked(false);
+            Engine.Step(Frame);
+        }
+    }
 }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class SingleRoundTests : GameTest
 {
-    Environment Env { get { return EnvironmentFactory.GetEnvironment(PlayerID.One); } }
-
     void StartRound()
     {
         Boot();
@@ -45,32 +43,6 @@ public class SingleRoundTests : GameTest
         Boot();
         Assert.Equal(best, SaveManager.GetIntValue(IntKeys.BestScore));
         Assert.Empty(Engine.Exceptions);
-    }
-
-    /// <summary>
-    /// Holds the key against the lean, as a player keeping the chain up would.
-    /// </summary>
-    void Balance()
-    {
-        bool leansRight = Env.GetCurrentBendFactor() > 0f;
-        Input.SetKey(KeyCode.LeftArrow, leansRight);
-        Input.SetKey(KeyCode.RightArrow, !leansRight);
-    }
-
-    /// <summary>
-    /// Guests who have walked in link on (as when the chain reaches them) until done.
-    /// </summary>
-    void LinkGuestsUntil(System.Func<bool> done)
-    {
-        for (float t = 0; !done(); t += Frame)
-        {
-            Assert.True(t < 60f, "timed out");
-            Balance();
-            foreach (Person p in Env.partyPeople.getTempPeople().ToArray())
-                if (!p.isMoving())
-                    p.handleSticked(false);
-            Engine.Step(Frame);
-        }
     }
 
     [Fact]

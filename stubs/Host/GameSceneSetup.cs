@@ -145,7 +145,7 @@ public static class GameSceneSetup
         Sprite("Back", world.topPart.transform, new Vector3(0f, 5f, 20f));
         Sprite("Far Back", world.topPart.transform, new Vector3(0f, 8f, 40f));
         Add<WorldMovingObject>("Cloud", world.topPart.transform, new Vector3(0f, 6f, 15f));
-        Add<ParticleSystem>("Lights", world.topPart.transform, new Vector3(0f, 4f, 10f)).loop = true;
+        Add<ParticleSystem>("Lights", world.topPart.transform, new Vector3(0f, 4f, 30f)).loop = true;
         world.firstGroundPos = Go("First Ground", world.bottomPart.transform, new Vector3(-25f, -0.5f, 1f)).transform;
         world.initialTopPos = Go("Top Place", world.transform).transform;
         world.initialBottomPos = Go("Bottom Place", world.transform).transform;
@@ -298,6 +298,12 @@ public static class GameSceneSetup
         start.buttonsParent = Go("Buttons", start.transform).transform;
         start.mainButtons = Panel("Main Buttons", start.buttonsParent);
         start.multiButtons = Panel("Multiplayer Buttons", start.buttonsParent);
+        AnimatedLogo logo = Add<AnimatedLogo>("Logo", start.transform);
+        logo.sprites = new PackedSprite[5];
+        for (int i = 0; i < 5; i++)
+            logo.sprites[i] = Sprite("Logo Letter " + (i + 1), logo.transform, new Vector3(i - 2f, 0f, 0f));
+        logo.colors = new[] { Color.red, Color.yellow, Color.green, Color.cyan, Color.magenta };
+        Add<RotateTimeObject>("Swinging Lamp", start.transform);
         start.exitScreen = Add<ExitScreen>("Exit Dialog", start.transform);
         start.exitScreen.mainScreen = start;
         start.exitScreen.parentObj = Go("Exit Dialog Window", start.exitScreen.transform);
