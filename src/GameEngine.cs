@@ -240,6 +240,14 @@ public class GameEngine : MonoBehaviour
         return masks[0];
     }
 
+    /// <summary>
+    /// The masks a player may pick: the unlocked ones and the one they wear.
+    /// </summary>
+    public List<Mask> GetChoosableMasks(int wornMaskId)
+    {
+        return new List<Mask>(System.Array.FindAll(masks, m => m.maskId == wornMaskId || SaveManager.IsMaskUnlocked(m.maskId)));
+    }
+
     public int getMaskMoc(int maskId)
     {
         return Mathf.Clamp(getCurrentMaskPrefab(maskId).moc, 1, 7);

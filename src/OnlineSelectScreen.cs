@@ -44,13 +44,7 @@ public class OnlineSelectScreen : GameScreen {
 	protected void PrepareShow()
 	{
 		int maskId = GameManager.Instance.GetPlayerMaskID(0);
-		choices.Clear();
-		foreach (Mask mask in GameEngine.Instance.masks)
-			if (mask.maskId == maskId || mask.price <= 0 || SaveManager.IsMaskUnlocked(mask.maskId))
-				choices.Add(mask);
-		if (choices.Count == 0)
-			choices.AddRange(GameEngine.Instance.masks);
-
+		choices = GameEngine.Instance.GetChoosableMasks(maskId);
 		current = 0;
 		for (int i = 0; i < choices.Count; i++)
 			if (choices[i].maskId == maskId)

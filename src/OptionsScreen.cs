@@ -113,6 +113,7 @@ public class OptionsScreen : GameScreen {
 		prevHeight = Screen.height;
 		prevFullscreen = Screen.fullScreen;
 		Screen.SetResolution(resWidth, resHeight, fullscreen);
+		GUIController.Instance.positionElements();
 		applyScreen.Show();
 	}
 
@@ -128,6 +129,7 @@ public class OptionsScreen : GameScreen {
 	public void OnApplyNo()
 	{
 		Screen.SetResolution(prevWidth, prevHeight, prevFullscreen);
+		GUIController.Instance.positionElements();
 		ReadDisplay();
 		RefreshTexts();
 		applyScreen.Hide();

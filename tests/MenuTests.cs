@@ -70,8 +70,10 @@ public class MenuTests : GameTest
         Press(KeyCode.RightArrow);
         Press(KeyCode.DownArrow);
         Press(KeyCode.DownArrow);
+        Vector3 avatarPlace = GUIController.Instance.menuAvatar.transform.position;
         Press(KeyCode.Return);
         Assert.Equal(1280, UnityEngine.Screen.width);
+        Assert.NotEqual(avatarPlace, GUIController.Instance.menuAvatar.transform.position);
         Assert.Contains("[Reverting In] Reverting to previous display\nsettings in 10 seconds", Screen);
         Run(10.5f);
         Assert.Equal(1920, UnityEngine.Screen.width);

@@ -15,6 +15,8 @@ public class PlatformTests : GameTest
         Assert.True(GUIController.Instance.menuAvatar.notYetText.activeSelf);
 
         SaveManager.SetULongValue(ULongKeys.TotalMultiPlays, 5);
+        int rankShown = 0;
+        GUIController.Instance.menuAvatar.onRankUpdated += (rank, change) => rankShown = rank;
         SaveManager.SetFloatValue(FloatKeys.TotalDanceTime, 3595f);
         Press(KeyCode.Return, 1f);
         Environment env = EnvironmentFactory.GetEnvironment(PlayerID.One);
@@ -43,6 +45,7 @@ public class PlatformTests : GameTest
         Assert.Contains("[Menu Avatar Rank] 1", Screen);
         Assert.False(GUIController.Instance.menuAvatar.notYetText.activeSelf);
         Assert.Equal(1, SaveManager.GetIntValue(IntKeys.LastRank));
+        Assert.Equal(1, rankShown);
     }
 
     [Fact]

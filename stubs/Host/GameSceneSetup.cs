@@ -208,8 +208,12 @@ public static class GameSceneSetup
         gui.skullSprite = Sprite("Skull", g);
         gui.timeResult = Text("Time", g);
         gui.totalMoney = Text("Coins", g);
-        gui.aligned = new EZScreenPlacement[0];
         gui.menuAvatar = Avatar(Add<MenuAvatarPanel>("Menu Avatar", g));
+        EZScreenPlacement corner = gui.menuAvatar.gameObject.AddComponent<EZScreenPlacement>();
+        corner.renderCamera = GameEngine.Instance.guiCamera;
+        corner.viewportAnchor = new Vector2(0f, 1f);
+        corner.screenPos = new Vector3(200f, -100f, 1f);
+        gui.aligned = new[] { corner };
         gui.menuAvatar.notYetText = Go("Rank After 5 Online Games", gui.menuAvatar.transform);
 
         gui.screens = new GameScreen[Enum.GetNames(typeof(ScreenType)).Length];
