@@ -19,7 +19,6 @@ public class PartyPeople : MonoBehaviour
     public float leanWeight = 5f;
     public float swayWeight = 1f;
 
-    protected Environment environment;
     protected List<Person> connected = new List<Person>();
     protected List<Person> temp = new List<Person>();
     protected Person player;
@@ -36,7 +35,6 @@ public class PartyPeople : MonoBehaviour
 
     public void init(Person playerPrefab, Environment env, int maskId, float speed)
     {
-        environment = env;
         moveSpeed = speed;
         connected.Clear();
         temp.Clear();

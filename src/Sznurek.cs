@@ -12,14 +12,10 @@ public class Sznurek : MonoBehaviour
 
     protected List<PackedSprite> elems = new List<PackedSprite>();
     protected Transform lastElemEnd;
-    protected Transform hand;
-    protected Person person;
     protected bool broken;
 
     public void initSznurek(int count, Transform hand, Person p)
     {
-        this.hand = hand;
-        person = p;
         for (int i = 0; i < count; i++)
         {
             GameObject elem = new GameObject("elem");
