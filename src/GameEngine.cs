@@ -179,7 +179,6 @@ public class GameEngine : MonoBehaviour
 
         IPlatform platform = Platform.Current;
         platform.ReportScore(LeaderboardID.BestScore, score, null);
-        platform.ReportScore(LeaderboardID.Skill, score, null);
         platform.SetStatsInt(StatisticID.TotalPlays, (int)plays, false);
         platform.SetStatsInt(StatisticID.TotalDeaths, (int)deaths, false);
         platform.SetStatsInt(StatisticID.TotalCollected, (int)coins, false);

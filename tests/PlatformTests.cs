@@ -7,14 +7,13 @@ using Xunit;
 public class PlatformTests : GameTest
 {
     [Fact]
-    public void ARoundsEndReachesAchievementsStatsAndLeaderboardsAndTheAvatarShowsTheNewSkillAndRank()
+    public void ARoundsEndReachesAchievementsStatsAndLeaderboardsAndOnlyAnOnlineRoundRatesTheSkillAndRank()
     {
         Boot();
         SaveManager.SetULongValue(ULongKeys.TotalMultiPlays, 4);
         GUIController.Instance.menuAvatar.DownloadLeaderboards();
         Assert.True(GUIController.Instance.menuAvatar.notYetText.activeSelf);
 
-        SaveManager.SetULongValue(ULongKeys.TotalMultiPlays, 5);
         int rankShown = 0;
         GUIController.Instance.menuAvatar.onRankUpdated += (rank, change) => rankShown = rank;
         SaveManager.SetFloatValue(FloatKeys.TotalDanceTime, 3595f);
@@ -41,7 +40,20 @@ public class PlatformTests : GameTest
         platform.DownloadLeaderboardEntries(LeaderboardID.BestScore, 1, 10, false, e => entries = e);
         Run(0.1f);
         Assert.Equal(score, entries[0].m_nScore);
-        Assert.Contains("[Menu Avatar Skill] " + score, Screen);
+        Assert.Equal(0, SaveManager.GetIntValue(IntKeys.LastSkill));
+        Assert.Equal(0, rankShown);
+
+        Press(KeyCode.Escape, 1f);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return, 1f);
+        Press(KeyCode.Return, 1f);
+        RunUntil(() => GUIController.Instance.CurrentScreenType == ScreenType.ONLINE_END_SCREEN, 400f);
+        Run(0.1f);
+        int skill = SaveManager.GetIntValue(IntKeys.LastSkill);
+        Assert.NotEqual(0, skill);
+        Assert.Contains("[Menu Avatar Skill] " + skill, Screen);
         Assert.Contains("[Menu Avatar Rank] 1", Screen);
         Assert.False(GUIController.Instance.menuAvatar.notYetText.activeSelf);
         Assert.Equal(1, SaveManager.GetIntValue(IntKeys.LastRank));
