@@ -11,7 +11,7 @@ public static class GameSceneSetup
     static readonly string[] WorldNames = { "CASTLE", "GARDEN", "HOSPITAL", "SPACE STATION" };
     static readonly string[] MaskNames = { "PARTY MASK", "CAT MASK", "SKULL MASK", "DEVIL MASK", "ROBOT MASK", "KING MASK", "BOUNCER MASK", "DISCO MASK", "UPSIDE MASK", "PIXEL MASK", "GOLD MASK", "SPEED MASK" };
     static readonly int[] MaskPrices = { 0, 10, 25, 50, 80, 120, 160, 200, 250, 300, 400, 500 };
-    static readonly Ability[] SpecialAbilities = { Ability.REMOVE_PEOPLE, Ability.DISCO_SHAKING, Ability.ROUND_CAMERA, Ability.PIXELATE, Ability.WEALTHY, Ability.SPEED_UP };
+    static readonly Ability[] SpecialAbilities = { Ability.REMOVE_PEOPLE, Ability.DISCO_SHAKING, Ability.ROUND_CAMERA, Ability.PIXELATE, Ability.WEALTHY };
 
     public static void Build()
     {
