@@ -112,16 +112,6 @@ public class OnlineSelectScreen : GameScreen {
 			MultiplayerManager.Instance.LeaveGame();
 	}
 
-	public void OnMaskLeft()
-	{
-		ChangeMask(-1);
-	}
-
-	public void OnMaskRight()
-	{
-		ChangeMask(1);
-	}
-
 	// While the status bar shows GUIController skips menu input: back and the mask choice are
 	// read here then.
 	void Update()

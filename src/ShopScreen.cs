@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The masks: one entry per mask prefab, viewed one at a time (left/right), with a copy of the
-/// viewed mask's model under maskParent. Buttons: 0 Select, 1 Back, 2 Previous, 3 Next.
+/// viewed mask's model under maskParent. Buttons: 0 Select, 1 Back.
 /// Masks unlock by themselves (the engine does it once the coins collected reach the price);
 /// here an unlocked mask can be selected.
 /// </summary>
@@ -119,16 +119,6 @@ public class ShopScreen : GameScreen {
 			case MaskState.UNLOCKED: return "UNLOCKED";
 			default: return "LOCKED";
 		}
-	}
-
-	public void OnPrev()
-	{
-		Move(-1);
-	}
-
-	public void OnNext()
-	{
-		Move(1);
 	}
 
 	protected void Move(int step)

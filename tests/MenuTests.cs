@@ -22,6 +22,8 @@ public class MenuTests : GameTest
         Run(0.1f);
         Assert.True(Cursor.visible);
         UIButton help = start.buttons[4].button;
+        start.buttons[5].button.OnMouseExit();
+        Assert.False(start.buttons[5].IsFocused());
         help.OnMouseEnter();
         Assert.True(start.buttons[4].IsFocused());
         help.OnMouseDown();

@@ -19,8 +19,6 @@ public class UIPanelBase : MonoBehaviour
     /// <summary>Whether the panel is brought in. Setting it marks the starting state without printing.</summary>
     public bool IsShown { get { return shown; } set { shown = value; } }
     /// <summary>True while a transition runs.</summary>
-    public bool IsTransitioning { get { return running != null; } }
-
     public void BringIn() { Show(false); }
     public void BringInBack() { Show(true); }
     public void Dismiss() { Hide(false); }

@@ -3,5 +3,5 @@ namespace Steamworks;
 
 public struct GameLobbyJoinRequested_t
 {
-	public CSteamID m_steamIDLobby, m_steamIDFriend;
+	public CSteamID m_steamIDLobby;
 }

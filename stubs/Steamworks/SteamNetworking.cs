@@ -12,13 +12,13 @@ public static class SteamNetworking
 {
 	static SteamStandInUser Me => SteamStandIn.CurrentUser;
 
-	// An unknown or offline receiver gives the sender P2PSessionConnectFail_t.
+	// An unknown receiver gives the sender P2PSessionConnectFail_t.
 	public static bool SendP2PPacket(CSteamID steamIDRemote, byte[] pubData, uint cubData, EP2PSend eP2PSendType, int nChannel = 0)
 	{
 		if (!steamIDRemote.IsValid() || pubData == null || cubData > pubData.Length)
 			return false;
 		var peer = SteamStandIn.User(steamIDRemote);
-		if (peer == null || !peer.Online)
+		if (peer == null)
 		{
 			SteamStandIn.Post(Me, new P2PSessionConnectFail_t { m_steamIDRemote = steamIDRemote, m_eP2PSessionError = (byte)EP2PSessionError.k_EP2PSessionErrorDestinationNotLoggedIn });
 			return true;

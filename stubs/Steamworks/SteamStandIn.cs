@@ -56,17 +56,6 @@ public static class SteamStandIn
 
 	internal static void Restore(SteamStandInUser user) => CurrentUser = user;
 
-	// Takes user offline: it drops out of its lobbies (Disconnected); its P2P peers get P2PSessionConnectFail_t.
-	public static void LogOff(SteamStandInUser user)
-	{
-		foreach (var lobby in new List<SteamStandInLobby>(Lobbies.Values))
-			lobby.Remove(user, EChatMemberStateChange.k_EChatMemberStateChangeDisconnected);
-		user.Online = false;
-		foreach (var other in Users.Values)
-			if (other.Sessions.Remove(user.Id))
-				Post(other, new P2PSessionConnectFail_t { m_steamIDRemote = user.SteamID, m_eP2PSessionError = (byte)EP2PSessionError.k_EP2PSessionErrorDestinationNotLoggedIn });
-	}
-
 	// Queues any callback struct to user, e.g. a GameLobbyJoinRequested_t from its overlay.
 	public static void Post(SteamStandInUser user, object callback) => user.Queue.Add((callback, 0UL));
 

@@ -9,7 +9,6 @@ public sealed class SteamStandInUser
 
 	public CSteamID SteamID { get; }
 	public string Name { get; set; }
-	public bool Online { get; internal set; } = true;
 	public bool OverlayActive { get; internal set; }
 	public string OverlayDialog { get; internal set; }
 	public string OverlayURL { get; internal set; }

@@ -7,12 +7,6 @@ public static class SteamUtils
 
 	static bool IsImage(int iImage) => iImage > 0 && iImage <= SteamStandIn.Users.Count;
 
-	public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
-	{
-		pnWidth = pnHeight = IsImage(iImage) ? Size : 0u;
-		return IsImage(iImage);
-	}
-
 	// Fills the buffer with opaque grey; fails for a bad handle or a short buffer.
 	public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize)
 	{

@@ -10,17 +10,9 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 
-        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             states.Add(new AnimationState { name = newName, length = clip == null ? 1f : clip.length });
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.enabled;
         }
 
         public bool Play(string animation)
@@ -34,8 +26,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play() { return states.Count > 0 && Play(states[0].name); }
-
         public void CrossFade(string animation, float fadeLength = 0.3f)
         {
             AnimationState s = this[animation];
@@ -47,12 +37,6 @@ namespace UnityEngine
         public void Stop()
         {
             foreach (AnimationState s in states) s.enabled = false;
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.enabled = false;
         }
 
         internal void Advance(float dt)

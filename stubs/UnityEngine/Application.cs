@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static bool isPlaying { get { return true; } }
-
         public static string persistentDataPath
         {
             get

@@ -4,10 +4,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         float playedAt = -1f;
         float playLength;
@@ -18,15 +16,6 @@ namespace UnityEngine
         {
             playedAt = Time.time;
             playLength = clip == null ? 0f : clip.length / Mathf.Max(pitch, 0.01f);
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-            if (!isPlaying && oneShot != null)
-            {
-                playedAt = Time.time;
-                playLength = oneShot.length;
-            }
         }
 
         public void Stop() { playedAt = -1f; }

@@ -18,15 +18,6 @@ namespace UnityEngine
             return orthographic ? orthographicSize : Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float h = HalfHeight(local.z);
-            float vx = h == 0 ? 0.5f : local.x / (h * aspect) * 0.5f + 0.5f;
-            float vy = h == 0 ? 0.5f : local.y / h * 0.5f + 0.5f;
-            return new Vector3((rect.x + vx * rect.width) * Screen.width, (rect.y + vy * rect.height) * Screen.height, local.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float h = HalfHeight(position.z);

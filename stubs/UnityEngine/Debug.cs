@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Debug: messages go to standard output, one line each.
-using System;
-
 namespace UnityEngine
 {
     public static class Debug
@@ -12,7 +10,5 @@ namespace UnityEngine
         public static void LogWarning(object message) { Log(message); }
 
         public static void LogError(object message) { Log(message); }
-
-        public static void LogException(Exception exception) { Log(exception); }
     }
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float due;
-            public float repeat;
         }
 
         /// <summary>
@@ -207,7 +206,7 @@ namespace UnityEngine
                 if (mb.enabledCalled) Call(mb, LifeCycle.Of(mb.GetType()).onDisable, null);
                 mb.enabledCalled = false;
                 StopCoroutines(mb, x => true);
-                CancelInvokes(mb, null);
+                CancelInvokes(mb);
                 if (mb.awoken) Call(mb, LifeCycle.Of(mb.GetType()).onDestroy, null);
             }
             Unregister(c);
@@ -392,19 +391,14 @@ namespace UnityEngine
                 }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, due = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target, string method)
+        internal static void CancelInvokes(MonoBehaviour target)
         {
-            invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Exists(i => i.target == target && i.method == method);
+            invokes.RemoveAll(i => i.target == target);
         }
 
         // ---------------------------------------------------------------- the frame
@@ -450,8 +444,7 @@ namespace UnityEngine
             foreach (Invocation inv in invokes.ToArray())
             {
                 if (Time.time < inv.due || !invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.due += inv.repeat;
-                else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (inv.target.destroyed) continue;
                 Call(inv.target, FindMethod(inv.target.GetType(), inv.method, null), null);
             }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> forced = new HashSet<KeyCode>();
         static readonly Dictionary<KeyCode, float> releaseAt = new Dictionary<KeyCode, float>();
@@ -19,8 +18,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 
@@ -59,13 +56,9 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             down.Clear();
-            up.Clear();
             foreach (KeyCode key in new List<KeyCode>(held))
                 if (!forced.Contains(key) && !pressed.Contains(key) && (!releaseAt.TryGetValue(key, out float until) || until < Time.unscaledTime))
-                {
                     held.Remove(key);
-                    up.Add(key);
-                }
             foreach (KeyCode key in pressed)
                 if (held.Add(key)) down.Add(key);
             pressed.Clear();
@@ -75,7 +68,6 @@ namespace UnityEngine
         {
             held.Clear();
             down.Clear();
-            up.Clear();
             pressed.Clear();
             forced.Clear();
             releaseAt.Clear();

@@ -22,6 +22,5 @@ namespace UnityEngine
             return System.Array.IndexOf(names, layerName);
         }
 
-        public static string LayerToName(int layer) { return names[layer] ?? ""; }
     }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
             foreach (KeyValuePair<string, Vector2> o in source.offsets) offsets[o.Key] = o.Value;
         }
 
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 
         public Vector2 GetTextureOffset(string propertyName)

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Object: names, Instantiate, Destroy, FindObjectOfType, and the engine's
 // rule that a destroyed object compares equal to null.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -58,11 +57,6 @@ namespace UnityEngine
             if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target) { Engine.KeepOnLoad(target); }
 
         public static Object FindObjectOfType(Type type)
@@ -75,15 +69,5 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (type.IsInstanceOfType(c)) found.Add(c);
-            return found.ToArray();
-        }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
             }
         }
 
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;

@@ -24,8 +24,6 @@ namespace UnityEngine
             data = (byte[])bytes.Clone();
         }
 
-        public byte[] GetRawTextureData() { return data; }
-
         public void Apply() { }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
 
-        public bool isLoaded { get { return SceneManager.IsLoaded(name); } }
-
         public bool IsValid() { return name != null; }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<string> loaded = new List<string>();
         static readonly List<KeyValuePair<string, AsyncOperation>> loads = new List<KeyValuePair<string, AsyncOperation>>();
-        static string active;
 
         /// <summary>
         /// Stand-in only: the code that builds a scene's objects.
@@ -25,11 +24,9 @@ namespace UnityEngine.SceneManagement
             {
                 Engine.UnloadScene();
                 loaded.Clear();
-                active = sceneName;
             }
             using (Engine.Loading()) build();
             loaded.Add(sceneName);
-            if (active == null) active = sceneName;
         }
 
         /// <summary>
@@ -61,27 +58,20 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static bool IsLoaded(string sceneName) { return loaded.Contains(sceneName); }
-
         public static Scene GetSceneByName(string sceneName)
         {
             return new Scene { name = loaded.Contains(sceneName) ? sceneName : null };
         }
 
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
-
         public static bool SetActiveScene(Scene scene)
         {
-            if (!scene.IsValid() || !loaded.Contains(scene.name)) return false;
-            active = scene.name;
-            return true;
+            return scene.IsValid() && loaded.Contains(scene.name);
         }
 
         internal static void Reset()
         {
             loaded.Clear();
             loads.Clear();
-            active = null;
         }
     }
 }
