@@ -4,30 +4,23 @@ using Xunit;
 public class DecorationTests : GameTest
 {
     [Fact]
-    public void TheLogoLightsItsLettersOneByOneThenBlinksAndALampSwingsForever()
+    public void TheStartScreensLogoLightsItsLettersOneByOneThenBlinksAndItsLampSwingsForever()
     {
-        AnimatedLogo logo = new GameObject("Logo").AddComponent<AnimatedLogo>();
-        logo.sprites = new PackedSprite[5];
-        for (int i = 0; i < 5; i++)
-            logo.sprites[i] = SceneParts.Sprite("Letter " + i, logo.transform);
-        logo.colors = new[] { Color.red, Color.yellow, Color.green, Color.cyan, Color.magenta };
-        RotateTimeObject lamp = new GameObject("Lamp").AddComponent<RotateTimeObject>();
+        Boot();
+        Transform start = GUIController.Instance.startPanel.transform;
+        AnimatedLogo logo = start.Find("Logo").GetComponent<AnimatedLogo>();
+        Transform lamp = start.Find("Swinging Lamp");
 
-        Run(0.25f);
-        Assert.Equal(Color.red, logo.sprites[0].color);
-        Run(0.2f);
+        RunUntil(() => logo.sprites[0].color == Color.red && logo.sprites[1].color == Color.white, 5f);
+        RunUntil(() => logo.sprites[1].color == Color.yellow, 0.3f);
         Assert.Equal(Color.white, logo.sprites[0].color);
-        Assert.Equal(Color.yellow, logo.sprites[1].color);
         RunUntil(() => logo.sprites[4].color == Color.magenta, 2f);
         RunUntil(() => logo.sprites[4].color == Color.white && logo.sprites[0].color == Color.white, 1f);
         RunUntil(() => logo.sprites[4].color == Color.magenta && logo.sprites[0].color == Color.red, 1f);
 
-        RunUntil(() => Time.time >= 2.05f);
-        Assert.InRange(lamp.transform.localEulerAngles.z, 19f, 21f);
-        RunUntil(() => Time.time >= 4.05f);
-        Assert.InRange(lamp.transform.localEulerAngles.z, 339f, 341f);
-        RunUntil(() => Time.time >= 6.05f);
-        Assert.InRange(lamp.transform.localEulerAngles.z, 19f, 21f);
+        RunUntil(() => lamp.localEulerAngles.z > 19f && lamp.localEulerAngles.z < 21f, 4.5f);
+        RunUntil(() => lamp.localEulerAngles.z > 339f && lamp.localEulerAngles.z < 341f, 2.5f);
+        RunUntil(() => lamp.localEulerAngles.z > 19f && lamp.localEulerAngles.z < 21f, 2.5f);
     }
 
     [Fact]

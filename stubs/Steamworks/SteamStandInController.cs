@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET: one connected Steam Controller, whose actions a test sets.
+// Part of the Steam stand-in's own backend, not of Steamworks.NET: a Steam Controller device that a
+// test connects (SteamStandIn.ConnectController) and whose actions it sets.
 using System.Collections.Generic;
 
 namespace Steamworks;

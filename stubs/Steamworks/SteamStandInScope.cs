@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET: the scope of SteamStandIn.ActAs, which restores the previous user when disposed.
+// Part of the Steam stand-in's own backend, not of Steamworks.NET: a test's "act as this user" scope
+// (SteamStandIn.ActAs), which restores the previous user when disposed.
 using System;
 
 namespace Steamworks;
