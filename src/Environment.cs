@@ -791,9 +791,9 @@ public class Environment : MonoBehaviour
 
         currentPartyFactor = partyPeople.getCurrentBendFactor();
 
-        // Bend speed never drops below baseBendSpeed; a large lean times stage strength can push
-        // it higher, e.g. factor 0.5, strength 4 gives 0.5*4*1.5 = 3.
-        currentBendSpeed = Mathf.Max(baseBendSpeed, currentPartyFactor * getCurrentStageStrength() * 1.5f);
+        // Bend speed never drops below baseBendSpeed; a large lean either way times stage strength
+        // can push it higher, e.g. factor -0.5, strength 4 gives 0.5*4*1.5 = 3.
+        currentBendSpeed = Mathf.Max(baseBendSpeed, Mathf.Abs(currentPartyFactor) * getCurrentStageStrength() * 1.5f);
 
         spawnedOnSides[isLeft ? 0 : 1] = false;
 

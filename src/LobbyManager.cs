@@ -180,11 +180,13 @@ public class LobbyManager : INetworkReceiver
 			LobbyMember member = LobbyMembersManager.GetLobbyMember(pCallback.m_ulSteamIDMember);
             int preMaskID = -1;
             // An unknown member triggers a full refresh, and its charId from after the refresh
-            // becomes the baseline.
+            // becomes the baseline; one still absent after it (one who just left) is skipped.
             if (member == null)
             {
 				LobbyMembersManager.RefreshLobbyMembers();
 				member = LobbyMembersManager.GetLobbyMember(pCallback.m_ulSteamIDMember);
+				if (member == null)
+					return;
               	preMaskID = member.charId;
             }
             else

@@ -100,9 +100,8 @@ public class SteamControllerManager : MonoBehaviour
     public int controllerCount;
 
     /// <summary>
-    /// Finds the manager on first access and initializes Steam input. Awake sets _instance without
-    /// initializing, so code that only uses the static helpers may run before Steam input is
-    /// initialized.
+    /// Finds the manager on first access and initializes Steam input, also when Awake has already
+    /// set _instance. Until then the static helpers answer as if no controller were connected.
     /// </summary>
     public static SteamControllerManager Instance
     {
@@ -111,10 +110,10 @@ public class SteamControllerManager : MonoBehaviour
             if(_instance == null)
             {
                 _instance = FindObjectOfType<SteamControllerManager>();
-                if(_instance != null)
-                {
-                    _instance.InitializeController();
-                }
+            }
+            if(_instance != null)
+            {
+                _instance.InitializeController();
             }
           
             return _instance;
@@ -122,12 +121,12 @@ public class SteamControllerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With no manager, this returns one shared empty state instead of null. The index is not
-    /// range-checked.
+    /// With no manager, or before Steam input is initialized, this returns one shared empty state
+    /// instead of null. The index is not range-checked.
     /// </summary>
     public static SteamControllerState GetControllerState( int controller )
     {
-        if ( _instance == null )
+        if ( _instance == null || _instance.controllerState == null )
             return _nullSteamControllerState;
 
         return _instance.controllerState[controller];

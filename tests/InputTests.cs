@@ -95,8 +95,12 @@ public class InputTests : GameTest
     [Fact]
     public void ASteamControllerNavigatesStartsARoundAndRumblesOnABadLeanAndAFall()
     {
-        Boot();
+        Assert.False(SteamControllerManager.GetControllerState(0).AnyInput());
+        SteamAPI.Init();
         SteamStandInController pad = SteamStandIn.ConnectController();
+        Assert.Equal(1, SteamControllerManager.Instance.controllerCount);
+
+        Boot();
         Engine.Step(Frame);
         SteamControllerManager controllers = SteamControllerManager.Instance;
         Assert.Equal(1, controllers.controllerCount);

@@ -108,6 +108,17 @@ public class OnlineTests : GameTest
         Assert.Contains("[Seat 2 State] Remote READY", Screen);
         Assert.Equal(2, GameManager.Instance.GetPlayerMaskID(1));
 
+        // One who joins, publishes and leaves before the host hears of it leaves no trace.
+        SteamStandInUser passer = SteamStandIn.CreateUser("Passer");
+        using (SteamStandIn.ActAs(passer))
+        {
+            SteamMatchmaking.JoinLobby(lobby);
+            SetMemberData(lobby, "Passer", 3);
+            SteamMatchmaking.LeaveLobby(lobby);
+        }
+        Run(0.5f);
+        Assert.Empty(Engine.Exceptions);
+
         RunUntil(() => GameEngine.Instance.CurrentState == GameState.PLAYING, 30f);
         Assert.Equal(2, LobbyMembersManager.BotMembers.Count);
         Environment seat = EnvironmentFactory.GetEnvironment(PlayerID.Two);

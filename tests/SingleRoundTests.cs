@@ -63,6 +63,24 @@ public class SingleRoundTests : GameTest
     }
 
     [Fact]
+    public void ALinkOnAStrongLeftLeanSpeedsTheSteeringUpAsOneOnARightLeanDoes()
+    {
+        StartRound();
+        LinkGuestsUntil(() => Env.getScore() >= 2);
+        Person guest = null;
+        RunUntil(() => { Balance(); guest = Env.partyPeople.getTempPeople().Find(p => !p.isMoving()); return guest != null; }, 20f);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Input.SetKey(KeyCode.LeftArrow, true);
+        RunUntil(() => Env.GetCurrentBendFactor() < -0.8f, 5f);
+        guest.handleSticked(false);
+        Assert.True(Env.CurrentPartyFactor < -1f);
+
+        float bend = Env.GetCurrentBendFactor();
+        Env.handleHold(Direction.RIGHT, 1f);
+        Assert.True((Env.GetCurrentBendFactor() - bend) / Time.deltaTime > 3f);
+    }
+
+    [Fact]
     public void TenLinksBringDoorsAndTheChainLeaningIntoThemGoesToANewWorld()
     {
         StartRound();
