@@ -107,6 +107,7 @@ public class MenuAvatarPanel : AvatarPanel
             }
             else
             {
+                Destroy(g_AvatarTexture);
                 return null;
             }
         }
