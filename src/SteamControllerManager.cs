@@ -101,7 +101,8 @@ public class SteamControllerManager : MonoBehaviour
 
     /// <summary>
     /// Finds the manager on first access and initializes Steam input, also when Awake has already
-    /// set _instance. Until then the static helpers answer as if no controller were connected.
+    /// set _instance; a failed start is tried again on the next access. Until it succeeds the
+    /// static helpers answer as if no controller were connected.
     /// </summary>
     public static SteamControllerManager Instance
     {
