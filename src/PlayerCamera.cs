@@ -52,39 +52,39 @@ public class PlayerCamera : MonoBehaviour
 	{
 		int playerCount = GameManager.Instance.PlayerCount;
 		EnableCamera();
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 1f;
-		float num4 = 1f;
+		float x = 0f;
+		float y = 0f;
+		float width = 1f;
+		float height = 1f;
 		switch (playerCount)
 		{
 		case 2:
-			num4 = 0.5f;
-			num2 = 0.5f - (float)playerId * 0.5f;
+			height = 0.5f;
+			y = 0.5f - playerId * 0.5f;
 			break;
 		case 3:
-			num4 = 0.5f;
+			height = 0.5f;
 			if (playerId > 0)
 			{
-				num3 = 0.5f;
-				num = 0.5f * (float)((playerId - 1) % 2);
+				width = 0.5f;
+				x = 0.5f * ((playerId - 1) % 2);
 			}
 			else
 			{
-				num2 = 0.5f;
+				y = 0.5f;
 			}
 			break;
 		case 4:
-			num4 = 0.5f;
-			num3 = 0.5f;
-			num = 0.5f * (float)(playerId % 2);
-			num2 = ((playerId < 2) ? 0.5f : 0f);
+			height = 0.5f;
+			width = 0.5f;
+			x = 0.5f * (playerId % 2);
+			y = playerId < 2 ? 0.5f : 0f;
 			break;
 		}
 		// Keeps GUI width fixed: 8.888889 over aspect gives 5 at 16:9 screens.
-		guiCamera.orthographicSize = 8.888889f / ((float)Screen.width / (float)Screen.height);
-		thisCamera.rect = new Rect(num, num2, num3, num4);
-		guiCamera.rect = new Rect(num, num2, num3, num4);
+		guiCamera.orthographicSize = 8.888889f / ((float)Screen.width / Screen.height);
+		thisCamera.rect = new Rect(x, y, width, height);
+		guiCamera.rect = new Rect(x, y, width, height);
 		SetUpBorders(playerId, playerCount);
 	}
 
@@ -96,14 +96,14 @@ public class PlayerCamera : MonoBehaviour
 		switch (count)
 		{
 		case 1:
-			ChangeBorderState(Direction.LEFT, state: false);
-			ChangeBorderState(Direction.RIGHT, state: false);
-			ChangeBorderState(Direction.UP, state: false);
-			ChangeBorderState(Direction.DOWN, state: false);
+			ChangeBorderState(Direction.LEFT, false);
+			ChangeBorderState(Direction.RIGHT, false);
+			ChangeBorderState(Direction.UP, false);
+			ChangeBorderState(Direction.DOWN, false);
 			break;
 		case 2:
-			ChangeBorderState(Direction.LEFT, state: false);
-			ChangeBorderState(Direction.RIGHT, state: false);
+			ChangeBorderState(Direction.LEFT, false);
+			ChangeBorderState(Direction.RIGHT, false);
 			ChangeBorderState(Direction.UP, playerId == 1);
 			ChangeBorderState(Direction.DOWN, playerId == 0);
 			break;
