@@ -101,9 +101,9 @@ public class PlayerManager : MonoBehaviour
 	public void Reset(int seed)
 	{
 		playerCamera.gameOverPanel.Hide();
-		float num = Screen.width;
-		leftV = new Vector3(num * playerCamera.thisCamera.rect.x, 0f, 0f);
-		rightV = new Vector3(num * playerCamera.thisCamera.rect.width + num * playerCamera.thisCamera.rect.x, 0f, 0f);
+		float screenWidth = Screen.width;
+		leftV = new Vector3(screenWidth * playerCamera.thisCamera.rect.x, 0f, 0f);
+		rightV = new Vector3(screenWidth * playerCamera.thisCamera.rect.width + screenWidth * playerCamera.thisCamera.rect.x, 0f, 0f);
 		SetSeed(seed);
 		isPlayerActive = true;
 		if (GameManager.Instance.GameMode != GameMode.Local)
@@ -129,7 +129,7 @@ public class PlayerManager : MonoBehaviour
 	{
 		ShowMessage("YOU WIN!");
 		GUIController.Instance.rotateIndicators[(int)playerID].hide();
-		GUIController.Instance.showHint(flag: false, (int)playerID);
+		GUIController.Instance.showHint(false, (int)playerID);
 	}
 
 	public void OnDied()
@@ -176,9 +176,9 @@ public class PlayerManager : MonoBehaviour
 		{
 			// Gray sprites get 40% of the colour with full opacity, e.g. (1,0.5,0) becomes
 			// (0.4,0.2,0).
-			Color color2 = color * 0.4f;
-			color2.a = 1f;
-			graySpritesToColor[i].SetColor(color2);
+			Color grayColor = color * 0.4f;
+			grayColor.a = 1f;
+			graySpritesToColor[i].SetColor(grayColor);
 		}
 		for (i = 0; i < textsToColor.Length; i++)
 		{
@@ -200,35 +200,35 @@ public class PlayerManager : MonoBehaviour
 		followCamera.SetCameraAspect();
 		playerCamera.EnableCamera();
 		followCamera.Enable();
-		pauseButton.SetActive(value: false);
+		pauseButton.SetActive(false);
 		lobbyMask.Hide();
 		Reset(seed);
 		if (GameManager.Instance.GameMode == GameMode.Local)
 		{
-			winsCounter.gameObject.SetActive(value: false);
+			winsCounter.gameObject.SetActive(false);
 			if ((int)playerID == 0)
 			{
-				pauseButton.SetActive(value: true);
+				pauseButton.SetActive(true);
 			}
 			AvatarsManager.Instance.ShowAvatar(0);
 		}
 		else
 		{
-			winsCounter.gameObject.SetActive(value: true);
+			winsCounter.gameObject.SetActive(true);
 		}
 	}
 
 	public void ShowInLobby()
 	{
-		int num = (int)playerID;
-		playerCamera.CalculateCameraViewport(num);
+		int playerIndex = (int)playerID;
+		playerCamera.CalculateCameraViewport(playerIndex);
 		followCamera.SetCameraAspect();
 		playerCamera.EnableCamera();
-		GUIController.Instance.rotateIndicators[num].IndicatorPositionSet(num);
+		GUIController.Instance.rotateIndicators[playerIndex].IndicatorPositionSet(playerIndex);
 		// Reset turns the player active, so it is switched off again afterwards.
 		Reset(0);
 		isPlayerActive = false;
-		winsCounter.gameObject.SetActive(value: false);
+		winsCounter.gameObject.SetActive(false);
 		EnvironmentFactory.DestroyEnvironment(playerID);
 		ColorSprites(Color.white);
 	}
@@ -270,16 +270,16 @@ public class PlayerManager : MonoBehaviour
 		{
 			// Online sides come from camera depth: at |z| 10 the half-width is 11, and each extra
 			// unit adds one.
-			float num = 11f + (Mathf.Abs(playerCamera.transform.parent.transform.localPosition.z) - 10f);
+			float halfWidth = 11f + (Mathf.Abs(playerCamera.transform.parent.transform.localPosition.z) - 10f);
 			if (!followCamera.isUpside())
 			{
-				EnvironmentFactory.GetEnvironment(playerID).setRightSide(thisCamera.transform.position.x + num);
-				EnvironmentFactory.GetEnvironment(playerID).setLeftSide(thisCamera.transform.position.x - num);
+				EnvironmentFactory.GetEnvironment(playerID).setRightSide(thisCamera.transform.position.x + halfWidth);
+				EnvironmentFactory.GetEnvironment(playerID).setLeftSide(thisCamera.transform.position.x - halfWidth);
 			}
 			else
 			{
-				EnvironmentFactory.GetEnvironment(playerID).setLeftSide(thisCamera.transform.position.x + num);
-				EnvironmentFactory.GetEnvironment(playerID).setRightSide(thisCamera.transform.position.x - num);
+				EnvironmentFactory.GetEnvironment(playerID).setLeftSide(thisCamera.transform.position.x + halfWidth);
+				EnvironmentFactory.GetEnvironment(playerID).setRightSide(thisCamera.transform.position.x - halfWidth);
 			}
 			return;
 		}
@@ -324,29 +324,29 @@ public class PlayerManager : MonoBehaviour
 			return;
 		}
 		Environment environment = EnvironmentFactory.GetEnvironment(playerID);
-		if (!(environment == null))
+		if (environment != null)
 		{
-			float num = 0f;
-			float num2 = 0f;
+			float left = 0f;
+			float right = 0f;
 			if (GameManager.Instance.GameMode != GameMode.Local)
 			{
-				num = InputHandlerManager.Instance.LeftInput();
-				num2 = InputHandlerManager.Instance.RightInput();
+				left = InputHandlerManager.Instance.LeftInput();
+				right = InputHandlerManager.Instance.RightInput();
 			}
 			else
 			{
-				num = InputHandlerManager.Instance.LeftInput(playerID);
-				num2 = InputHandlerManager.Instance.RightInput(playerID);
+				left = InputHandlerManager.Instance.LeftInput(playerID);
+				right = InputHandlerManager.Instance.RightInput(playerID);
 			}
 			// Left and right inputs are summed; within 0.01 of zero counts as no steering.
-			float num3 = num2 + num;
-			if (num3 < -0.01f)
+			float steer = right + left;
+			if (steer < -0.01f)
 			{
-				environment.handleHold(Direction.LEFT, Mathf.Abs(num3));
+				environment.handleHold(Direction.LEFT, Mathf.Abs(steer));
 			}
-			else if (num3 > 0.01f)
+			else if (steer > 0.01f)
 			{
-				environment.handleHold(Direction.RIGHT, Mathf.Abs(num3));
+				environment.handleHold(Direction.RIGHT, Mathf.Abs(steer));
 			}
 			else if (GameManager.Instance.GameMode != GameMode.Online || (int)playerID == 0)
 			{
@@ -358,7 +358,7 @@ public class PlayerManager : MonoBehaviour
 				return;
 			}
 			// Counts separate presses; the hint hides after the third.
-			if (Mathf.Abs(num) > 0.01f || Mathf.Abs(num2) > 0.01f)
+			if (Mathf.Abs(left) > 0.01f || Mathf.Abs(right) > 0.01f)
 			{
 				if (!isHolded)
 				{
@@ -372,7 +372,7 @@ public class PlayerManager : MonoBehaviour
 			}
 			if (dirCount > 2)
 			{
-				GUIController.Instance.showHint(flag: false, (int)playerID);
+				GUIController.Instance.showHint(false, (int)playerID);
 			}
 		}
 	}
