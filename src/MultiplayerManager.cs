@@ -34,7 +34,7 @@ public class MultiplayerManager : MonoBehaviour, INetworkClient
 		{
 			if (null == instance)
 			{
-				instance = (Object.FindObjectOfType(typeof(MultiplayerManager)) as MultiplayerManager);
+				instance = Object.FindObjectOfType(typeof(MultiplayerManager)) as MultiplayerManager;
 				if (null == instance)
 					throw new UnityException("MultiplayerManager not found");
 			}

@@ -34,13 +34,13 @@ public static class P2PManager
 	public static bool SendP2PPacket(BaseServerMessage message, CSteamID notSendTo)
 	{
 		bool result = true;
-		foreach (LobbyMember value in LobbyMembersManager.LobbyMembers.Values)
+		foreach (LobbyMember member in LobbyMembersManager.LobbyMembers.Values)
 		{
-			if (LobbyMembersManager.LeftMembers.ContainsKey(value.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(value.steamID.m_SteamID))
+			if (LobbyMembersManager.LeftMembers.ContainsKey(member.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(member.steamID.m_SteamID))
 			{
 				continue;
 			}
-			if (value.steamID.m_SteamID != steamNetwork.GetSteamID() && notSendTo.m_SteamID != value.steamID.m_SteamID && !SendP2PPacket(value.steamID, message))
+			if (member.steamID.m_SteamID != steamNetwork.GetSteamID() && notSendTo.m_SteamID != member.steamID.m_SteamID && !SendP2PPacket(member.steamID, message))
 			{
 				result = false;
 			}
@@ -55,13 +55,13 @@ public static class P2PManager
 	public static bool SendP2PPacket(BaseServerMessage message)
 	{
 		bool result = true;
-		foreach (LobbyMember value in LobbyMembersManager.LobbyMembers.Values)
+		foreach (LobbyMember member in LobbyMembersManager.LobbyMembers.Values)
 		{
-			if (LobbyMembersManager.LeftMembers.ContainsKey(value.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(value.steamID.m_SteamID))
+			if (LobbyMembersManager.LeftMembers.ContainsKey(member.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(member.steamID.m_SteamID))
 			{
 				continue;
 			}
-			if (value.steamID.m_SteamID != steamNetwork.GetSteamID() && !SendP2PPacket(value.steamID, message))
+			if (member.steamID.m_SteamID != steamNetwork.GetSteamID() && !SendP2PPacket(member.steamID, message))
 			{
 				result = false;
 			}
@@ -74,12 +74,12 @@ public static class P2PManager
 	/// </summary>
 	public static bool SendP2PPacket(CSteamID _steamIDRemote, BaseServerMessage message)
 	{
-		bool num = SendP2PPacket(_steamIDRemote, message.ToBytes());
-		if (num && !steamIDRemote.Contains(_steamIDRemote))
+		bool sent = SendP2PPacket(_steamIDRemote, message.ToBytes());
+		if (sent && !steamIDRemote.Contains(_steamIDRemote))
 		{
 			steamIDRemote.Add(_steamIDRemote);
 		}
-		return num;
+		return sent;
 	}
 
 	public static bool SendP2PPacket(CSteamID steamIDRemote, byte[] data)
@@ -93,13 +93,13 @@ public static class P2PManager
 	public static bool SendP2PPacketUnreliable(BaseServerMessage message)
 	{
 		bool result = true;
-		foreach (LobbyMember value in LobbyMembersManager.LobbyMembers.Values)
+		foreach (LobbyMember member in LobbyMembersManager.LobbyMembers.Values)
 		{
-			if (LobbyMembersManager.LeftMembers.ContainsKey(value.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(value.steamID.m_SteamID))
+			if (LobbyMembersManager.LeftMembers.ContainsKey(member.steamID.m_SteamID) || LobbyMembersManager.BotMembers.ContainsKey(member.steamID.m_SteamID))
 			{
 				continue;
 			}
-			if (value.steamID.m_SteamID != steamNetwork.GetSteamID() && !SendP2PPacketUnreliable(value.steamID, message))
+			if (member.steamID.m_SteamID != steamNetwork.GetSteamID() && !SendP2PPacketUnreliable(member.steamID, message))
 			{
 				result = false;
 			}
@@ -127,19 +127,19 @@ public static class P2PManager
 	/// </summary>
 	public static void CloseP2PSessionWithUser(ulong steamID)
 	{
-		int num = -1;
+		int index = -1;
 		for (int i = 0; i < steamIDRemote.Count; i++)
 		{
 			if (steamIDRemote[i].m_SteamID == steamID)
 			{
-				num = i;
+				index = i;
 				steamNetwork.CloseP2PSessionWithUser(steamIDRemote[i]);
 				break;
 			}
 		}
-		if (num >= 0)
+		if (index >= 0)
 		{
-			steamIDRemote.RemoveAt(num);
+			steamIDRemote.RemoveAt(index);
 		}
 		steamNetwork.CloseP2PSessionWithUser(new CSteamID(steamID));
 		LobbyMembersManager.RemoveConnectedMember(steamID);
@@ -199,8 +199,8 @@ public static class P2PManager
 	{
 		while (SteamNetworking.IsP2PPacketAvailable(out uint msgSize))
 		{
-			byte[] array = new byte[msgSize];
-			bool flag = SteamNetworking.ReadP2PPacket(array, msgSize, out uint _, out CSteamID psteamIDRemote);
+			byte[] data = new byte[msgSize];
+			bool read = SteamNetworking.ReadP2PPacket(data, msgSize, out uint _, out CSteamID psteamIDRemote);
 			LobbyMember lobbyMember = LobbyMembersManager.GetLobbyMember(psteamIDRemote.m_SteamID);
 			if (lobbyMember == null)
 			{
@@ -208,15 +208,15 @@ public static class P2PManager
 			}
 			// Needs at least the type byte; the whole buffer, tag included, is handed on for the
 			// typed reader.
-			if (msgSize >= 1 && flag)
+			if (msgSize >= 1 && read)
 			{
-				GameNetworkMessage gameNetworkMessage = (GameNetworkMessage)array[0];
+				GameNetworkMessage gameNetworkMessage = (GameNetworkMessage)data[0];
 				// Ping and stick messages are left out of the debug log.
 				if (gameNetworkMessage != GameNetworkMessage.Ping && gameNetworkMessage != GameNetworkMessage.PlayerStick && Debugger.MultiplayerMessages)
 				{
 					UnityEngine.Debug.Log(string.Format("Network message {0}", gameNetworkMessage));
 				}
-				MultiplayerManager.Instance.OnP2PMessageReceived(gameNetworkMessage, array, lobbyMember, psteamIDRemote);
+				MultiplayerManager.Instance.OnP2PMessageReceived(gameNetworkMessage, data, lobbyMember, psteamIDRemote);
 			}
 		}
 	}

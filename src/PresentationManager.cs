@@ -18,7 +18,7 @@ public class PresentationManager : MonoBehaviour
 		{
 			if (null == instance)
 			{
-				instance = (Object.FindObjectOfType(typeof(PresentationManager)) as PresentationManager);
+				instance = Object.FindObjectOfType(typeof(PresentationManager)) as PresentationManager;
 				if (null == instance)
 				{
 					throw new UnityException("PresentationManager not found");
@@ -39,11 +39,11 @@ public class PresentationManager : MonoBehaviour
 	public void WaitForAllOpponentsData()
 	{
 		LobbyMembersManager.RefreshLobbyMembers();
-		foreach (LobbyMember value in LobbyMembersManager.LobbyMembers.Values)
+		foreach (LobbyMember member in LobbyMembersManager.LobbyMembers.Values)
 		{
-			if (value.steamID.m_SteamID != steamNetwork.GetSteamID())
+			if (member.steamID.m_SteamID != steamNetwork.GetSteamID())
 			{
-				WaitForOpponentData(value.steamID.m_SteamID);
+				WaitForOpponentData(member.steamID.m_SteamID);
 			}
 		}
 	}
