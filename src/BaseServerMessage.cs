@@ -30,16 +30,14 @@ public class BaseServerMessage
 
 	public byte[] ToBytes()
 	{
-		byte[] array = null;
 		using (MemoryStream memoryStream = new MemoryStream())
 		{
 			using (BinaryWriter writer = new BinaryWriter(memoryStream))
 			{
 				Write(writer);
 			}
-			array = memoryStream.ToArray();
+			return memoryStream.ToArray();
 		}
-		return array;
 	}
 
 	/// <summary>
@@ -48,11 +46,9 @@ public class BaseServerMessage
 	/// </summary>
 	public static T ReadMessage<T>(byte[] buffer) where T : BaseServerMessage
 	{
-		T result = null;
 		using (BinaryReader reader = new BinaryReader(new MemoryStream(buffer)))
 		{
-			result = (T)System.Activator.CreateInstance(typeof(T), reader);
+			return (T)System.Activator.CreateInstance(typeof(T), reader);
 		}
-		return result;
 	}
 }

@@ -4,10 +4,10 @@ public class PlayerForceDeadMessage : BaseServerMessage
 {
 	public ulong deadPlayerID;
 
-	public PlayerForceDeadMessage(ulong speed)
+	public PlayerForceDeadMessage(ulong steamId)
 		: base(GameNetworkMessage.PlayerForceDead)
 	{
-		deadPlayerID = speed;
+		deadPlayerID = steamId;
 	}
 
 	/// <summary>
