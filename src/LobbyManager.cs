@@ -220,13 +220,13 @@ public class LobbyManager : INetworkReceiver
 		case EChatMemberStateChange.k_EChatMemberStateChangeLeft:
 		case EChatMemberStateChange.k_EChatMemberStateChangeKicked:
 		
-            MultiplayerManager.Instance.MemberLeft((ulong)pCallback.m_ulSteamIDUserChanged);
+            MultiplayerManager.Instance.MemberLeft(pCallback.m_ulSteamIDUserChanged);
 
 			break;
 			
 		case EChatMemberStateChange.k_EChatMemberStateChangeEntered:
 			
-            MultiplayerManager.Instance.MemberEntered((ulong)pCallback.m_ulSteamIDUserChanged);
+            MultiplayerManager.Instance.MemberEntered(pCallback.m_ulSteamIDUserChanged);
             break;
         }
 	}
