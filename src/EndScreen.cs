@@ -81,7 +81,7 @@ public class EndScreen : GameScreen
 
         // Centres the row on masksParent. Integer division drops the half, and the next line adds
         // it back for even counts. For 4 masks: 1 step plus 0.5 gives 1.5 steps left of centre.
-        Vector3 start = maskDelta * (float)((masks.Count - 1) / 2);
+        Vector3 start = maskDelta * ((masks.Count - 1) / 2);
         start += ((masks.Count + 1) % 2) * 0.5f * maskDelta;
         Vector3 pos = masksParent.transform.position - start;
         for (int i = 0; i < masks.Count; i++)
